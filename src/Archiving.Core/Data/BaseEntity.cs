@@ -1,0 +1,7 @@
+namespace Archiving.Core.Data
+{
+    public class BaseEntity
+    {
+        public long Id { get; set; }
+    }
+}

@@ -1,0 +1,78 @@
+using System.Linq;
+using System.Net;
+using System.Net.Http.Json;
+using System.Threading.Tasks;
+using Archiving.Core.Data;
+using Archiving.Core.Data.Account;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Archiving.Tests
+{
+    public class SignInTests : IClassFixture<ApiFactory>
+    {
+        private readonly ApiFactory _factory;
+
+        public SignInTests(ApiFactory factory)
+        {
+            _factory = factory;
+        }
+
+        [Fact]
+        public async Task Login_AnswersTheUserWithTokens()
+        {
+            var user = (await _factory.CreateClient().Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
+            Assert.Equal(ApiFactory.AdminEmail, user.GetProperty("email").GetString());
+            Assert.False(string.IsNullOrEmpty(user.GetProperty("token").GetString()));
+            Assert.False(string.IsNullOrEmpty(user.GetProperty("refreshToken").GetString()));
+        }
+
+        [Fact]
+        public async Task Login_RefusesWrongPasswordAndEmptyEmail()
+        {
+            var client = _factory.CreateClient();
+            var wrong = await client.Send("api/User/login", new { email = ApiFactory.AdminEmail, password = "wrong" });
+            Assert.Equal(404, wrong.GetProperty("statusCode").GetInt32());
+            Assert.Equal("Email or password is incorrect", wrong.GetProperty("message").GetString());
+            var empty = await client.PostAsJsonAsync("api/User/login", new { email = "", password = "x" });
+            Assert.Equal(HttpStatusCode.BadRequest, empty.StatusCode);
+        }
+
+        [Fact]
+        public async Task RefreshToken_TradesAValidPairOnly()
+        {
+            var client = _factory.CreateClient();
+            var user = (await client.Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
+            var token = user.GetProperty("token").GetString();
+            var refreshed = (await client.Send("api/User/RefreshToken", new { token, refreshToken = user.GetProperty("refreshToken").GetString() })).Data();
+            Assert.NotEqual(user.GetProperty("refreshToken").GetString(), refreshed.GetProperty("refreshToken").GetString());
+            var wrong = await client.PostAsJsonAsync("api/User/RefreshToken", new { token, refreshToken = "wrong" });
+            Assert.Equal(HttpStatusCode.Unauthorized, wrong.StatusCode);
+        }
+
+        [Fact]
+        public async Task GetCompany_AnswersTheSeededCompanyOnTheStorageRoot()
+        {
+            var company = (await _factory.CreateClient().Read("api/Company/GetCompany/1")).Data();
+            Assert.Equal(_factory.StorageRoot, company.GetProperty("mainDirectoryPath").GetString());
+        }
+
+        [Fact]
+        public async Task AuthorizeFilter_Answers401WithoutUserAnd403WithoutPermission()
+        {
+            Assert.Equal(HttpStatusCode.OK, (await (await _factory.Admin()).GetAsync("api/Role/GetRoles")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await _factory.CreateClient().GetAsync("api/Role/GetRoles")).StatusCode);
+            using (var scope = _factory.Services.CreateScope())
+            {
+                var context = scope.ServiceProvider.GetRequiredService<ArchivingContext>();
+                var clerk = new User { Email = "clerk@archiving.local", CompanyId = 1, Role = new Role { Name = "Clerk", CompanyId = 1 } };
+                clerk.PasswordHash = new PasswordHasher<User>().HashPassword(clerk, "clerk");
+                context.Users.Add(clerk);
+                context.SaveChanges();
+            }
+            var forbidden = await (await _factory.SignIn("clerk@archiving.local", "clerk")).GetAsync("api/Role/GetRoles");
+            Assert.Equal(HttpStatusCode.Forbidden, forbidden.StatusCode);
+        }
+    }
+}
