@@ -34,7 +34,7 @@ namespace Archiving.Core.Mapping
 
             CreateMap<LoginVM, LoginDTO>();
             CreateMap<RefreshTokenDTO, RefreshTokenDTO>();
-            CreateMap<User, UserDTO>();
+            CreateMap<User, UserDTO>().ForMember(u => u.RefreshToken, o => o.Ignore());
             CreateMap<UserDTO, User>().ForMember(u => u.RefreshToken, o => o.Ignore()).ForMember(u => u.Group, o => o.Ignore());
             CreateMap<UserRegisterVM, UserDTO>();
             CreateMap<UserInputModel, UserDTO>();

@@ -67,6 +67,7 @@ namespace Archiving.Core.Services.Account
             user.RefreshTokenExpiryTime = DateTime.UtcNow.AddDays(7);
             _context.SaveChanges();
             var userDTO = _mapper.Map<UserDTO>(user);
+            userDTO.RefreshToken = user.RefreshToken;
             userDTO.Token = new JsonWebTokenHandler().CreateToken(new SecurityTokenDescriptor
             {
                 Subject = new ClaimsIdentity(new[]
