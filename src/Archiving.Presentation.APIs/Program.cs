@@ -46,6 +46,10 @@ builder.Services.AddScoped<IRolesService, RolesService>();
 builder.Services.AddScoped<IGroupService, GroupService>();
 builder.Services.AddScoped<IPageActionService, PageActionService>();
 builder.Services.AddScoped<IPermissionService, PermissionService>();
+builder.Services.AddScoped<IUserSchemaService, UserSchemaService>();
+builder.Services.AddScoped<ISchemaService, SchemaService>();
+builder.Services.AddScoped<ISchemaCategoryService, SchemaCategoryService>();
+builder.Services.AddScoped<IDocumentExtensionService, DocumentExtensionService>();
 
 builder.Services.AddControllers()
     .AddJsonOptions(options => options.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.IgnoreCycles);

@@ -6,16 +6,9 @@ using AutoMapper;
 namespace Archiving.Core.Services
 {
     // The plain add, read, update and delete that several services share over one entity.
-    public abstract class CrudService<TEntity, TDto> where TEntity : BaseEntity
+    public abstract class CrudService<TEntity, TDto> : ServiceBase where TEntity : BaseEntity
     {
-        protected readonly ArchivingContext _context;
-        protected readonly IMapper _mapper;
-
-        protected CrudService(ArchivingContext context, IMapper mapper)
-        {
-            _context = context;
-            _mapper = mapper;
-        }
+        protected CrudService(ArchivingContext context, IMapper mapper) : base(context, mapper) { }
 
         public virtual TDto Add(TDto dto)
         {

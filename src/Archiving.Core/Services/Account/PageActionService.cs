@@ -6,16 +6,9 @@ using AutoMapper;
 
 namespace Archiving.Core.Services.Account
 {
-    public class PageActionService : IPageActionService
+    public class PageActionService : ServiceBase, IPageActionService
     {
-        private readonly ArchivingContext _context;
-        private readonly IMapper _mapper;
-
-        public PageActionService(ArchivingContext context, IMapper mapper)
-        {
-            _context = context;
-            _mapper = mapper;
-        }
+        public PageActionService(ArchivingContext context, IMapper mapper) : base(context, mapper) { }
 
         public List<PageActionDTO> GetPageActionByRole(long roleId) =>
             _mapper.Map<List<PageActionDTO>>(_context.Permissions.Where(p => p.RoleId == roleId).Select(p => p.PageAction).ToList());

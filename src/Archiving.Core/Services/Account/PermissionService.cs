@@ -7,16 +7,9 @@ using AutoMapper;
 
 namespace Archiving.Core.Services.Account
 {
-    public class PermissionService : IPermissionService
+    public class PermissionService : ServiceBase, IPermissionService
     {
-        private readonly ArchivingContext _context;
-        private readonly IMapper _mapper;
-
-        public PermissionService(ArchivingContext context, IMapper mapper)
-        {
-            _context = context;
-            _mapper = mapper;
-        }
+        public PermissionService(ArchivingContext context, IMapper mapper) : base(context, mapper) { }
 
         public List<PermissionDTO> GetPermissionsByRole(long roleId) =>
             _mapper.Map<List<PermissionDTO>>(_context.Permissions.Where(p => p.RoleId == roleId).ToList());
