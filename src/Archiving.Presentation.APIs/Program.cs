@@ -50,6 +50,14 @@ builder.Services.AddScoped<IUserSchemaService, UserSchemaService>();
 builder.Services.AddScoped<ISchemaService, SchemaService>();
 builder.Services.AddScoped<ISchemaCategoryService, SchemaCategoryService>();
 builder.Services.AddScoped<IDocumentExtensionService, DocumentExtensionService>();
+builder.Services.AddScoped<IMetaDataService, MetaDataService>();
+builder.Services.AddScoped<IDocumentService, DocumentService>();
+builder.Services.AddScoped<IDocumentActionsService, DocumentActionsService>();
+builder.Services.AddScoped<IDirectoryService, DirectoryService>();
+builder.Services.AddScoped<IDirectoryActionsService, DirectoryActionsService>();
+builder.Services.AddScoped<IDirectorySchemaService, DirectorySchemaService>();
+builder.Services.AddScoped<IDirectoryPremissionsService, DirectoryPremissionsService>();
+builder.Services.AddScoped<IDocumentPremissionsService, DocumentPremissionsService>();
 
 builder.Services.AddControllers()
     .AddJsonOptions(options => options.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.IgnoreCycles);

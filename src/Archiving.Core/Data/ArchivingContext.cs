@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Archiving.Core.Data.Account;
 using Archiving.Core.Data.DirectoryManagement;
 using Archiving.Core.Data.Document;
@@ -53,6 +54,19 @@ namespace Archiving.Core.Data
 
         public string FullDirectoryPath(long directoryId) =>
             Path.Combine(Companies.Find(Directories.Find(directoryId).CompanyId).MainDirectoryPath, DirectoryPath(directoryId));
+
+        public string FullDocumentPath(DocumentInfo document) => Path.Combine(FullDirectoryPath(document.DirectoryId), document.Name);
+
+        // Sets the names that the user is granted on the directory.
+        public UserDirectory GrantDirectory(long userId, long directoryId, string premissions)
+        {
+            var userDirectory = UserDirectories.FirstOrDefault(u => u.UserId == userId && u.DirectoryId == directoryId);
+            if (userDirectory == null)
+                UserDirectories.Add(userDirectory = new UserDirectory { UserId = userId, DirectoryId = directoryId });
+            userDirectory.Premissions = premissions;
+            SaveChanges();
+            return userDirectory;
+        }
 
         public void AddTransaction(long userId, DocumentInfo document, TransactionActions action) =>
             Transactions.Add(new Transaction { UserId = userId, CompanyId = document.CompanyId, DocumentId = document.Id, DocumentName = document.Name, Action = action, Date = DateTime.UtcNow });
