@@ -57,5 +57,9 @@ namespace Archiving.Tests
             await (await client.PostAsJsonAsync(url, body)).Json();
 
         public static JsonElement Data(this JsonElement element) => element.GetProperty("data");
+
+        public static long Id(this JsonElement element) => element.GetProperty("id").GetInt64();
+
+        public static string Name(this JsonElement element) => element.GetProperty("name").GetString();
     }
 }

@@ -10,19 +10,12 @@ using Xunit;
 
 namespace Archiving.Tests
 {
-    public class SignInTests : IClassFixture<ApiFactory>
+    public class SignInTests(ApiFactory factory) : IClassFixture<ApiFactory>
     {
-        private readonly ApiFactory _factory;
-
-        public SignInTests(ApiFactory factory)
-        {
-            _factory = factory;
-        }
-
         [Fact]
         public async Task Login_AnswersTheUserWithTokens()
         {
-            var user = (await _factory.CreateClient().Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
+            var user = (await factory.CreateClient().Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
             Assert.Equal(ApiFactory.AdminEmail, user.GetProperty("email").GetString());
             Assert.False(string.IsNullOrEmpty(user.GetProperty("token").GetString()));
             Assert.False(string.IsNullOrEmpty(user.GetProperty("refreshToken").GetString()));
@@ -31,7 +24,7 @@ namespace Archiving.Tests
         [Fact]
         public async Task Login_RefusesWrongPasswordAndEmptyEmail()
         {
-            var client = _factory.CreateClient();
+            var client = factory.CreateClient();
             var wrong = await client.Send("api/User/login", new { email = ApiFactory.AdminEmail, password = "wrong" });
             Assert.Equal(404, wrong.GetProperty("statusCode").GetInt32());
             Assert.Equal("Email or password is incorrect", wrong.GetProperty("message").GetString());
@@ -42,7 +35,7 @@ namespace Archiving.Tests
         [Fact]
         public async Task RefreshToken_TradesAValidPairOnly()
         {
-            var client = _factory.CreateClient();
+            var client = factory.CreateClient();
             var user = (await client.Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
             var token = user.GetProperty("token").GetString();
             var refreshed = (await client.Send("api/User/RefreshToken", new { token, refreshToken = user.GetProperty("refreshToken").GetString() })).Data();
@@ -54,16 +47,16 @@ namespace Archiving.Tests
         [Fact]
         public async Task GetCompany_AnswersTheSeededCompanyOnTheStorageRoot()
         {
-            var company = (await _factory.CreateClient().Read("api/Company/GetCompany/1")).Data();
-            Assert.Equal(_factory.StorageRoot, company.GetProperty("mainDirectoryPath").GetString());
+            var company = (await factory.CreateClient().Read("api/Company/GetCompany/1")).Data();
+            Assert.Equal(factory.StorageRoot, company.GetProperty("mainDirectoryPath").GetString());
         }
 
         [Fact]
         public async Task AuthorizeFilter_Answers401WithoutUserAnd403WithoutPermission()
         {
-            Assert.Equal(HttpStatusCode.OK, (await (await _factory.Admin()).GetAsync("api/Role/GetRoles")).StatusCode);
-            Assert.Equal(HttpStatusCode.Unauthorized, (await _factory.CreateClient().GetAsync("api/Role/GetRoles")).StatusCode);
-            using (var scope = _factory.Services.CreateScope())
+            Assert.Equal(HttpStatusCode.OK, (await (await factory.Admin()).GetAsync("api/Role/GetRoles")).StatusCode);
+            Assert.Equal(HttpStatusCode.Unauthorized, (await factory.CreateClient().GetAsync("api/Role/GetRoles")).StatusCode);
+            using (var scope = factory.Services.CreateScope())
             {
                 var context = scope.ServiceProvider.GetRequiredService<ArchivingContext>();
                 var clerk = new User { Email = "clerk@archiving.local", CompanyId = 1, Role = new Role { Name = "Clerk", CompanyId = 1 } };
@@ -71,7 +64,7 @@ namespace Archiving.Tests
                 context.Users.Add(clerk);
                 context.SaveChanges();
             }
-            var forbidden = await (await _factory.SignIn("clerk@archiving.local", "clerk")).GetAsync("api/Role/GetRoles");
+            var forbidden = await (await factory.SignIn("clerk@archiving.local", "clerk")).GetAsync("api/Role/GetRoles");
             Assert.Equal(HttpStatusCode.Forbidden, forbidden.StatusCode);
         }
     }

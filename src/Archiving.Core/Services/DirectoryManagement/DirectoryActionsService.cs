@@ -38,7 +38,7 @@ namespace Archiving.Core.Services.DirectoryManagement
             var directory = _context.Directories.Find(dto.DirectoryId);
             var name = newName ?? directory.Name;
             var existing = _context.Directories.FirstOrDefault(d => d.CompanyId == directory.CompanyId
-                && d.ParentDirectoryId == dto.DestinationDirectoryId && d.Name == name && d.Id != directory.Id);
+                && d.ParentDirectoryId == dto.DestinationDirectoryId && d.Name == name && (copy || d.Id != directory.Id));
             if (existing != null)
             {
                 if (!overwrite)

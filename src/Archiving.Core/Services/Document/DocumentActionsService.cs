@@ -43,7 +43,7 @@ namespace Archiving.Core.Services.Document
         {
             var document = _context.Documents.Find(dto.DocumentId);
             var name = newName ?? document.Name;
-            var existing = _context.Documents.FirstOrDefault(d => d.DirectoryId == dto.DestinationDirectoryId && d.Name == name && d.Id != document.Id);
+            var existing = _context.Documents.FirstOrDefault(d => d.DirectoryId == dto.DestinationDirectoryId && d.Name == name && (copy || d.Id != document.Id));
             if (existing != null)
             {
                 if (!overwrite)
@@ -81,9 +81,9 @@ namespace Archiving.Core.Services.Document
                 SchemaId = source.SchemaId,
                 UserDocuments = new List<UserDocument> { new UserDocument { UserId = userId, Premissions = AllPremissions } }
             };
+            File.Copy(context.FullDocumentPath(source), context.FullDocumentPath(copy), true);
             context.Documents.Add(copy);
             context.SaveChanges();
-            File.Copy(context.FullDocumentPath(source), context.FullDocumentPath(copy), true);
             context.AddTransaction(userId, copy, TransactionActions.Copy);
             context.SaveChanges();
             return copy;
