@@ -58,6 +58,10 @@ builder.Services.AddScoped<IDirectoryActionsService, DirectoryActionsService>();
 builder.Services.AddScoped<IDirectorySchemaService, DirectorySchemaService>();
 builder.Services.AddScoped<IDirectoryPremissionsService, DirectoryPremissionsService>();
 builder.Services.AddScoped<IDocumentPremissionsService, DocumentPremissionsService>();
+builder.Services.AddScoped<IDocumentSimpleSearchService, DocumentSimpleSearchService>();
+builder.Services.AddScoped<IDocumentAdvancedSearchService, DocumentAdvancedSearchService>();
+builder.Services.AddScoped<IAdminDashBoardService, AdminDashBoardService>();
+builder.Services.AddScoped<IUserDashBoardService, UserDashBoardService>();
 
 builder.Services.AddControllers()
     .AddJsonOptions(options => options.JsonSerializerOptions.ReferenceHandler = ReferenceHandler.IgnoreCycles);

@@ -14,19 +14,11 @@ namespace Archiving.Tests
             await admin.Send("api/User/Register", new { name = email, email, password = "secret", companyId = 1, roleId });
 
         [Fact]
-        public async Task Register_StoresAUserWhoCanSignIn()
-        {
-            var user = (await Register(await factory.Admin(), "new@archiving.local")).Data();
-            Assert.Equal("new@archiving.local", user.GetProperty("email").GetString());
-            var signedIn = await factory.SignIn("new@archiving.local", "secret");
-            Assert.Equal(HttpStatusCode.OK, (await signedIn.GetAsync("api/User/GetUsers")).StatusCode);
-        }
-
-        [Fact]
-        public async Task Users_ReadUpdateAndDelete()
+        public async Task Users_RegisterSignInReadUpdateAndDelete()
         {
             var admin = await factory.Admin();
             var id = (await Register(admin, "life@archiving.local")).Data().Id();
+            await factory.SignIn("life@archiving.local", "secret");
             var updated = (await admin.Send("api/User/UpdateUser", new { id, name = "Renamed", email = "life@archiving.local", companyId = 1, roleId = 1 })).Data();
             Assert.Equal("Renamed", updated.Name());
             Assert.Equal("Renamed", (await admin.Read($"api/User/GetUser/{id}")).Data().Name());

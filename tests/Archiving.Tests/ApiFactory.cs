@@ -17,6 +17,8 @@ namespace Archiving.Tests
         public readonly string Folder = Path.Combine(Path.GetTempPath(), "archiving-tests", Guid.NewGuid().ToString("N"));
         public string StorageRoot => Path.Combine(Folder, "storage");
 
+        public string OnDisk(params string[] path) => Path.Combine(StorageRoot, Path.Combine(path));
+
         protected override void ConfigureWebHost(IWebHostBuilder builder)
         {
             Directory.CreateDirectory(Folder);

@@ -21,7 +21,7 @@ namespace Archiving.Tests
             var top = await Create(admin, "Top");
             var middle = await Create(admin, "Middle", top);
             var bottom = await Create(admin, "Bottom", middle);
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Top", "Middle", "Bottom")));
+            Assert.True(Directory.Exists(factory.OnDisk("Top", "Middle", "Bottom")));
             var tree = (await admin.Read("api/Directory/GetUserDirectoriesTree")).Data().EnumerateArray().Single(n => n.GetProperty("key").GetInt64() == top);
             Assert.Equal(bottom, tree.GetProperty("children")[0].GetProperty("children")[0].GetProperty("key").GetInt64());
             Assert.Equal("Middle", (await admin.Read($"api/Directory/GetById?Id={middle}")).Data().Name());
@@ -33,9 +33,9 @@ namespace Archiving.Tests
             Assert.Equal(1, (await admin.Read($"api/Directory/GetDirectoryDocuments?directoryId={middle}&userId=1")).Data().GetProperty("userDirectories").GetArrayLength());
 
             await admin.Send("api/Directory/UpdateDirectory", new { id = middle, name = "Renamed" });
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Top", "Renamed", "Bottom")));
+            Assert.True(Directory.Exists(factory.OnDisk("Top", "Renamed", "Bottom")));
             await admin.Send($"api/Directory/DeleteDirectory?directoryId={middle}&companyId=1");
-            Assert.False(Directory.Exists(Path.Combine(factory.StorageRoot, "Top", "Renamed")));
+            Assert.False(Directory.Exists(factory.OnDisk("Top", "Renamed")));
             Assert.Empty((await admin.Read($"api/Directory/GetDirectoryContents?directoryId={top}")).Data().GetProperty("childDirectories").EnumerateArray());
         }
 
@@ -52,22 +52,22 @@ namespace Archiving.Tests
             var clash = (await admin.Send("api/Directory/MoveDirectory", new { directoryId = moving, destinationDirectoryId = target })).Data();
             Assert.True(clash.GetProperty("alreadyExists").GetBoolean());
             Assert.Equal(standing, clash.Id());
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Source", "Item")));
+            Assert.True(Directory.Exists(factory.OnDisk("Source", "Item")));
 
             var copy = new { directoryId = moving, destinationDirectoryId = target, newName = "Copied" };
             Assert.True((await admin.Send("api/Directory/CopyDirectory", copy)).Data().GetProperty("alreadyExists").GetBoolean());
             await admin.Send("api/Directory/ConfirmCopyDirectoryByNewName", copy);
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Target", "Copied", "Leaf")));
+            Assert.True(Directory.Exists(factory.OnDisk("Target", "Copied", "Leaf")));
             await admin.Send("api/Directory/ConfirmOverideCopyDirectory", copy);
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Target", "Item", "Leaf")));
+            Assert.True(Directory.Exists(factory.OnDisk("Target", "Item", "Leaf")));
 
             await admin.Send("api/Directory/ConfirmMoveDirectoryByNewName", new { directoryId = moving, destinationDirectoryId = target, newName = "Moved" });
-            Assert.True(Directory.Exists(Path.Combine(factory.StorageRoot, "Target", "Moved", "Leaf")));
+            Assert.True(Directory.Exists(factory.OnDisk("Target", "Moved", "Leaf")));
             var other = await Create(admin, "Item", source);
             var overridden = (await admin.Send("api/Directory/ConfirmOverideMoveDirectory", new { directoryId = other, destinationDirectoryId = target })).Data();
             Assert.Equal(target, overridden.GetProperty("parentDirectoryId").GetInt64());
-            Assert.False(Directory.Exists(Path.Combine(factory.StorageRoot, "Target", "Item", "Leaf")));
-            Assert.False(Directory.Exists(Path.Combine(factory.StorageRoot, "Source", "Item")));
+            Assert.False(Directory.Exists(factory.OnDisk("Target", "Item", "Leaf")));
+            Assert.False(Directory.Exists(factory.OnDisk("Source", "Item")));
         }
 
         [Fact]

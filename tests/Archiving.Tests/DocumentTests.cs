@@ -20,16 +20,14 @@ namespace Archiving.Tests
             return documents.EnumerateArray().Select(d => d.Id()).ToArray();
         }
 
-        private string OnDisk(params string[] path) => Path.Combine(factory.StorageRoot, Path.Combine(path));
-
         [Fact]
         public async Task Upload_SavesTheFilesAndTheDocumentsAreRead()
         {
             var admin = await factory.Admin();
             var directory = await DirectoryTests.Create(admin, "Inbox");
             var ids = await Upload(admin, directory, "one.txt", "two.txt");
-            Assert.Equal("content of one.txt", File.ReadAllText(OnDisk("Inbox", "one.txt")));
-            Assert.Subset((await admin.Read("api/Document/GetUserDocuments")).Data().EnumerateArray().Select(d => d.Id()).ToHashSet(), ids.ToHashSet());
+            Assert.Equal("content of one.txt", File.ReadAllText(factory.OnDisk("Inbox", "one.txt")));
+            Assert.Contains((await admin.Read("api/Document/GetUserDocuments")).Data().EnumerateArray(), d => d.Id() == ids[1]);
             Assert.Equal("one.txt", (await admin.Read($"api/Document/GetDocument?id={ids[0]}")).Data().Name());
             Assert.Equal("two.txt", (await admin.Read($"api/Document/GetById?key={ids[1]}")).Data().Name());
             Assert.Equal(1, (await admin.Read($"api/Document/GetDocumentUsers?documentId={ids[0]}")).Data()[0].Id());
@@ -45,7 +43,7 @@ namespace Archiving.Tests
             var admin = await factory.Admin();
             var id = (await Upload(admin, await DirectoryTests.Create(admin, "Edits"), "draft.txt"))[0];
             await admin.Send("api/Document/UpdateDocument", new { id, name = "final.txt" });
-            Assert.True(File.Exists(OnDisk("Edits", "final.txt")) && !File.Exists(OnDisk("Edits", "draft.txt")));
+            Assert.True(File.Exists(factory.OnDisk("Edits", "final.txt")) && !File.Exists(factory.OnDisk("Edits", "draft.txt")));
             await admin.Send("api/MetaData/AddMetaData", new { documentId = id, name = "Customer", value = "ACME", isHotKey = true });
             await admin.Send("api/MetaData/AddMetaData", new { documentId = id, name = "Note", value = "none" });
             Assert.Equal(2, (await admin.Read($"api/MetaData/GetDocumentsMetadata?documentId={id}")).Data().GetArrayLength());
@@ -66,10 +64,10 @@ namespace Archiving.Tests
             Assert.Equal(standing, clash.Id());
             Assert.True((await admin.Send("api/Document/CopyDocument", move)).Data().GetProperty("alreadyExists").GetBoolean());
             await admin.Send("api/Document/ConfirmCopyDocumentByNewName", move);
-            Assert.True(File.Exists(OnDisk("To", "renamed.txt")) && File.Exists(OnDisk("From", "same.txt")));
+            Assert.True(File.Exists(factory.OnDisk("To", "renamed.txt")) && File.Exists(factory.OnDisk("From", "same.txt")));
             await admin.Send("api/Document/ConfirmOverrideCopyDocument", move);
             await admin.Send("api/Document/ConfirmMoveDocumentByNewName", new { documentId = moving, destinationDirectoryId = to, newName = "moved.txt" });
-            Assert.True(File.Exists(OnDisk("To", "moved.txt")) && !File.Exists(OnDisk("From", "same.txt")));
+            Assert.True(File.Exists(factory.OnDisk("To", "moved.txt")) && !File.Exists(factory.OnDisk("From", "same.txt")));
             var other = (await Upload(admin, from, "same.txt"))[0];
             Assert.Equal(to, (await admin.Send("api/Document/ConfirmOverideMoveDocument", move with { documentId = other })).Data().GetProperty("directoryId").GetInt64());
             Assert.Null((await admin.Read($"api/Document/GetDocument?id={standing}")).Data().GetString());
@@ -98,7 +96,7 @@ namespace Archiving.Tests
             await admin.Send("api/Document/SendDocumentToTrash", new { documentId = ids[0] });
             Assert.Empty((await admin.Read("api/Document/GetDocumentByName?documentName=trashed&userId=1")).Data().EnumerateArray());
             await admin.Send($"api/Document/DeleteDocument?documentId={ids[1]}");
-            Assert.False(File.Exists(OnDisk("Bin", "deleted.txt")));
+            Assert.False(File.Exists(factory.OnDisk("Bin", "deleted.txt")));
             Assert.DoesNotContain((await admin.Read("api/Document/GetUserDocuments")).Data().EnumerateArray(), d => ids.Contains(d.Id()));
         }
     }

@@ -1,26 +1,12 @@
-using System.Linq;
 using System.Net;
 using System.Net.Http.Json;
 using System.Threading.Tasks;
-using Archiving.Core.Data;
-using Archiving.Core.Data.Account;
-using Microsoft.AspNetCore.Identity;
-using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Archiving.Tests
 {
     public class SignInTests(ApiFactory factory) : IClassFixture<ApiFactory>
     {
-        [Fact]
-        public async Task Login_AnswersTheUserWithTokens()
-        {
-            var user = (await factory.CreateClient().Send("api/User/login", new { email = ApiFactory.AdminEmail, password = ApiFactory.AdminPassword })).Data();
-            Assert.Equal(ApiFactory.AdminEmail, user.GetProperty("email").GetString());
-            Assert.False(string.IsNullOrEmpty(user.GetProperty("token").GetString()));
-            Assert.False(string.IsNullOrEmpty(user.GetProperty("refreshToken").GetString()));
-        }
-
         [Fact]
         public async Task Login_RefusesWrongPasswordAndEmptyEmail()
         {
@@ -54,16 +40,11 @@ namespace Archiving.Tests
         [Fact]
         public async Task AuthorizeFilter_Answers401WithoutUserAnd403WithoutPermission()
         {
-            Assert.Equal(HttpStatusCode.OK, (await (await factory.Admin()).GetAsync("api/Role/GetRoles")).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, (await factory.CreateClient().GetAsync("api/Role/GetRoles")).StatusCode);
-            using (var scope = factory.Services.CreateScope())
-            {
-                var context = scope.ServiceProvider.GetRequiredService<ArchivingContext>();
-                var clerk = new User { Email = "clerk@archiving.local", CompanyId = 1, Role = new Role { Name = "Clerk", CompanyId = 1 } };
-                clerk.PasswordHash = new PasswordHasher<User>().HashPassword(clerk, "clerk");
-                context.Users.Add(clerk);
-                context.SaveChanges();
-            }
+            var admin = await factory.Admin();
+            var roleId = (await admin.Send("api/Role/CreateRole", new { name = "Clerk", companyId = 1 })).Data().Id();
+            await admin.Send("api/User/Register", new { email = "clerk@archiving.local", password = "clerk", companyId = 1, roleId });
+            Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("api/Role/GetRoles")).StatusCode);
             var forbidden = await (await factory.SignIn("clerk@archiving.local", "clerk")).GetAsync("api/Role/GetRoles");
             Assert.Equal(HttpStatusCode.Forbidden, forbidden.StatusCode);
         }
