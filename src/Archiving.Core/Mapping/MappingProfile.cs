@@ -33,7 +33,6 @@ namespace Archiving.Core.Mapping
             CreateMap<List<string>, string>().ConvertUsing(names => string.Join(",", names));
 
             CreateMap<LoginVM, LoginDTO>();
-            CreateMap<RefreshTokenDTO, RefreshTokenDTO>();
             CreateMap<User, UserDTO>().ForMember(u => u.RefreshToken, o => o.Ignore());
             CreateMap<UserDTO, User>().ForMember(u => u.RefreshToken, o => o.Ignore()).ForMember(u => u.Group, o => o.Ignore());
             CreateMap<UserRegisterVM, UserDTO>();
@@ -67,7 +66,6 @@ namespace Archiving.Core.Mapping
             CreateMap<MetaDataDTO, MetaDataVM>().ReverseMap();
             CreateMap<DocumentInfo, DocumentDTO>();
             CreateMap<DocumentInfo, DocumentVM>();
-            CreateMap<DocumentDTO, DocumentDTO>();
             CreateMap<DocumentDTO, DocumentVM>().ReverseMap();
             CreateMap<MoveDocumentVM, MoveDocumentDTO>();
             CreateMap<RemoveDocumentVM, RemoveDocumentDTO>();
