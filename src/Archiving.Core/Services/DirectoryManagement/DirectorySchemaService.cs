@@ -21,26 +21,28 @@ namespace Archiving.Core.Services.DirectoryManagement
 
         public DirectoryTreeWithSchemasDTO GetUserDirectoriesTree()
         {
-            var directories = DirectoryService.UserDirectories(_context, _httpHelper.CurrentUser.Id);
+            var directories = LoadWithSchemas(DirectoryService.UserDirectories(_context, _httpHelper.CurrentUser.Id));
             return new DirectoryTreeWithSchemasDTO
             {
-                Tree = DirectoryService.BuildTree(directories.ToList()),
-                DirectoriesSchemas = WithSchemas(directories)
+                Tree = DirectoryService.BuildTree(directories),
+                DirectoriesSchemas = SchemaDirectories(directories)
             };
         }
 
         public List<SchemaDirectoryDTO> GetDirectoriesSchemas() =>
-            WithSchemas(_context.Directories.Where(d => d.CompanyId == _httpHelper.CurrentUser.CompanyId));
+            SchemaDirectories(LoadWithSchemas(_context.Directories.Where(d => d.CompanyId == _httpHelper.CurrentUser.CompanyId)));
 
-        private List<SchemaDirectoryDTO> WithSchemas(IQueryable<ArchiveDirectory> directories) =>
-            directories.Include(d => d.DirectorySchemas).ThenInclude(s => s.Schema).ToList()
-                .Select(d => new SchemaDirectoryDTO
-                {
-                    DirectoryId = d.Id,
-                    DirectoryName = d.Name,
-                    Schemas = _mapper.Map<List<SchemaDTO>>(d.DirectorySchemas.Select(s => s.Schema))
-                })
-                .ToList();
+        private static List<ArchiveDirectory> LoadWithSchemas(IQueryable<ArchiveDirectory> directories) =>
+            directories.Include(d => d.DirectorySchemas).ThenInclude(s => s.Schema).ToList();
+
+        private List<SchemaDirectoryDTO> SchemaDirectories(List<ArchiveDirectory> directories) =>
+            directories.Select(d => new SchemaDirectoryDTO
+            {
+                DirectoryId = d.Id,
+                DirectoryName = d.Name,
+                Schemas = _mapper.Map<List<SchemaDTO>>(d.DirectorySchemas.Select(s => s.Schema))
+            })
+            .ToList();
 
         // Each directory named gets exactly the schemas given for it.
         public bool UpdateSchemaForDirectories(List<DirectorySchemaDTO> directoriesSchemas)
