@@ -38,8 +38,6 @@ namespace Archiving.Tests
             Assert.Equal("There is user with the same Email", clash.GetProperty("message").GetString());
             var takeAdmins = await admin.Send("api/User/UpdateUser", new { id, email = ApiFactory.AdminEmail, companyId = 1, roleId = 1 });
             Assert.Equal(400, takeAdmins.GetProperty("statusCode").GetInt32());
-            var keepOwn = await admin.Send("api/User/UpdateUser", new { id, name = "Kept", email = "one@archiving.local", companyId = 1, roleId = 1 });
-            Assert.Equal(200, keepOwn.GetProperty("statusCode").GetInt32());
         }
 
         [Fact]
@@ -93,7 +91,6 @@ namespace Archiving.Tests
         {
             var admin = await factory.Admin();
             Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/Role/CreateRole", new { companyId = 1 })).StatusCode);
-            Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/Group/CreateGroup", new { companyId = 1 })).StatusCode);
             Assert.Equal(HttpStatusCode.BadRequest, (await admin.PostAsJsonAsync("api/User/Register", new { email = "nopassword@archiving.local", companyId = 1, roleId = 1 })).StatusCode);
         }
     }

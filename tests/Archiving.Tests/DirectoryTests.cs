@@ -90,6 +90,8 @@ namespace Archiving.Tests
             var read = (await admin.Read($"api/Directory/GetDirectoryPremission?directoryId={child}&userId={user}")).Data().GetProperty("userDirectories")[0];
             Assert.Equal("View", read.GetProperty("premissions")[0].GetString());
             Assert.Equal(1, read.GetProperty("premissions").GetArrayLength());
+            await admin.Send("api/DirectoryPremissions/UpdateUser", new[] { new { userId = user, directoryId = child, premissions = new string[0] } });
+            Assert.DoesNotContain((await admin.Read($"api/Directory/GetUserDirectories?userId={user}")).Data().EnumerateArray(), d => d.Id() == child);
         }
 
         [Fact]

@@ -35,6 +35,8 @@ namespace Archiving.Tests
             Assert.Equal("Inbox/one.txt", (await admin.Read($"api/Document/GetDocumentPath?directoryId={directory}&documentName=one.txt")).Data().GetString());
             Assert.Equal("Inbox", (await admin.Read($"api/Document/GetDocumentDirectory?docId={ids[0]}")).Data().GetProperty("directory").Name());
             Assert.Equal(6, (await admin.Read($"api/Document/GetDocumentPremissions?docId={ids[0]}")).Data().GetProperty("userDocuments")[0].GetProperty("premissions").GetArrayLength());
+            var again = (await Upload(admin, directory, "one.txt"))[0];
+            Assert.Equal(again, (await admin.Read("api/Document/GetUserDocuments")).Data().EnumerateArray().Single(d => d.Name() == "one.txt").Id());
         }
 
         [Fact]
@@ -97,6 +99,8 @@ namespace Archiving.Tests
             Assert.Empty((await admin.Read("api/Document/GetDocumentByName?documentName=trashed&userId=1")).Data().EnumerateArray());
             await admin.Send($"api/Document/DeleteDocument?documentId={ids[1]}");
             Assert.False(File.Exists(factory.OnDisk("Bin", "deleted.txt")));
+            await admin.Send($"api/Document/DeleteDocument?documentId={ids[0]}");
+            Assert.False(File.Exists(factory.OnDisk("Bin", "trashed.txt")));
             Assert.DoesNotContain((await admin.Read("api/Document/GetUserDocuments")).Data().EnumerateArray(), d => ids.Contains(d.Id()));
         }
     }

@@ -57,13 +57,15 @@ namespace Archiving.Core.Data
 
         public string FullDocumentPath(DocumentInfo document) => Path.Combine(FullDirectoryPath(document.DirectoryId), document.Name);
 
-        // Sets the names that the user is granted on the directory.
+        // Sets the names that the user is granted on the directory; with none, the user no longer holds it.
         public UserDirectory GrantDirectory(long userId, long directoryId, string premissions)
         {
             var userDirectory = UserDirectories.FirstOrDefault(u => u.UserId == userId && u.DirectoryId == directoryId);
             if (userDirectory == null)
                 UserDirectories.Add(userDirectory = new UserDirectory { UserId = userId, DirectoryId = directoryId });
             userDirectory.Premissions = premissions;
+            if (string.IsNullOrEmpty(premissions))
+                UserDirectories.Remove(userDirectory);
             SaveChanges();
             return userDirectory;
         }

@@ -74,17 +74,16 @@ namespace Archiving.Core.Mapping
             CreateMap<DirectoryDTO, DirectoryVM>().ReverseMap();
             CreateMap<CreateDirectoryVM, CreateDirectoryDTO>();
             CreateMap<MoveDirectoryVM, MoveDirectoryDTO>();
-            CreateMap<MoveDirectoryDTO, MoveDirectoryDTO>();
             CreateMap<TreeNodesDTO, TreeNodesVM>();
             CreateMap<DirectorySchema, DirectorySchemaDTO>();
             CreateMap<DirectorySchemaDTO, DirectorySchemaVM>().ReverseMap();
             CreateMap<DirectoryTreeWithSchemasDTO, DirectoryTreeWithSchemasVM>();
             CreateMap<DirectoryTreeWithPermissionsDTO, DirectoryTreeWithPermissionsVM>();
 
-            CreateMap<UserDirectory, UserDirectoryDTO>().ReverseMap();
+            CreateMap<UserDirectory, UserDirectoryDTO>();
             CreateMap<UserDirectoryDTO, UserDirectoryVM>().ReverseMap();
             CreateMap<UserDocument, UserDocumentDTO>();
-            CreateMap<UserDocumentDTO, UserDocumentVM>();
+            CreateMap<UserDocumentDTO, UserDocumentVM>().ReverseMap();
             CreateMap<DirectoryGroupPremissionsVM, DirectoryGroupPremissionsDTO>();
 
             CreateMap<DocumentSimpleSearchVM, DocumentSimpleSearchDTO>();

@@ -10,7 +10,7 @@ namespace Archiving.Core.Services
     {
         protected CrudService(ArchivingContext context, IMapper mapper) : base(context, mapper) { }
 
-        public virtual TDto Add(TDto dto)
+        public TDto Add(TDto dto)
         {
             var entity = _mapper.Map<TEntity>(dto);
             _context.Add(entity);
@@ -18,7 +18,7 @@ namespace Archiving.Core.Services
             return _mapper.Map<TDto>(entity);
         }
 
-        public virtual TDto Update(TDto dto)
+        public TDto Update(TDto dto)
         {
             var entity = _mapper.Map<TEntity>(dto);
             _context.Update(entity);

@@ -43,21 +43,25 @@ namespace Archiving.Core.Services.Account
             return IssueTokens(user);
         }
 
-        // A valid pair: the refresh token kept on the user named by the access token, not yet expired.
+        // The parameters that the bearer scheme checks access tokens with: this API's signature.
+        public static TokenValidationParameters TokenValidation(IConfiguration configuration) => new TokenValidationParameters
+        {
+            ValidateIssuer = false,
+            ValidateAudience = false,
+            IssuerSigningKey = new SymmetricSecurityKey(Encoding.UTF8.GetBytes(configuration["Jwt:Key"]))
+        };
+
+        // A valid pair: the refresh token kept on the user named by an access token of this API's signature, whose lifetime may have run out.
         public UserDTO RefreshToken(RefreshTokenDTO refreshTokenDTO)
         {
             var user = _context.Users.FirstOrDefault(u => u.RefreshToken == refreshTokenDTO.RefreshToken);
             if (user == null || user.RefreshTokenExpiryTime < DateTime.UtcNow)
                 return null;
-            try
-            {
-                if (new JsonWebToken(refreshTokenDTO.Token).GetClaim(HttpHelper.UserIdClaim).Value != user.Id.ToString())
-                    return null;
-            }
-            catch (ArgumentException)
-            {
+            var parameters = TokenValidation(_configuration);
+            parameters.ValidateLifetime = false;
+            var result = new JsonWebTokenHandler().ValidateTokenAsync(refreshTokenDTO.Token, parameters).Result;
+            if (!result.IsValid || result.ClaimsIdentity.FindFirst(HttpHelper.UserIdClaim)?.Value != user.Id.ToString())
                 return null;
-            }
             return IssueTokens(user);
         }
 
@@ -77,7 +81,7 @@ namespace Archiving.Core.Services.Account
                     new Claim(HttpHelper.RoleIdClaim, user.RoleId.ToString())
                 }),
                 Expires = DateTime.UtcNow.AddHours(1),
-                SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(Encoding.UTF8.GetBytes(_configuration["Jwt:Key"])), SecurityAlgorithms.HmacSha256)
+                SigningCredentials = new SigningCredentials(TokenValidation(_configuration).IssuerSigningKey, SecurityAlgorithms.HmacSha256)
             });
             return userDTO;
         }

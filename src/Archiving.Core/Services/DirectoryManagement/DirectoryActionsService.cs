@@ -54,7 +54,9 @@ namespace Archiving.Core.Services.DirectoryManagement
             var source = _context.FullDirectoryPath(directory.Id);
             directory.ParentDirectoryId = dto.DestinationDirectoryId;
             directory.Name = name;
-            Directory.Move(source, _context.FullDirectoryPath(directory.Id));
+            var destination = _context.FullDirectoryPath(directory.Id);
+            if (destination != source)
+                Directory.Move(source, destination);
             _context.SaveChanges();
             return _mapper.Map<DirectoryDTO>(directory);
         }

@@ -25,7 +25,7 @@ namespace Archiving.Core.Services.Document
             _httpHelper = httpHelper;
         }
 
-        // Each file is saved in the folder of the directory named by location; the uploader is granted every document permission.
+        // Each file is saved in the folder of the directory named by location, replacing the document of that name there; the uploader is granted every document permission.
         public async Task<List<DocumentDTO>> UploadDocuments(string acquisitionType, string location, IFormFileCollection files)
         {
             var user = _httpHelper.CurrentUser;
@@ -35,6 +35,7 @@ namespace Archiving.Core.Services.Document
             foreach (var file in files)
             {
                 var name = Path.GetFileName(file.FileName);
+                _context.Documents.RemoveRange(_context.Documents.Where(d => d.DirectoryId == directoryId && d.Name == name));
                 using (var stream = File.Create(Path.Combine(folder, name)))
                     await file.CopyToAsync(stream);
                 documents.Add(new DocumentInfo
@@ -62,6 +63,7 @@ namespace Archiving.Core.Services.Document
             var document = _context.Documents.Include(d => d.MetaData).First(d => d.Id == documentDTO.Id);
             var oldPath = _context.FullDocumentPath(document);
             document.Name = documentDTO.Name;
+            document.Extension = Path.GetExtension(document.Name);
             document.SchemaId = documentDTO.SchemaId;
             if (documentDTO.MetaData != null)
             {
@@ -78,7 +80,7 @@ namespace Archiving.Core.Services.Document
 
         private IQueryable<DocumentInfo> UserDocuments(long userId) => _context.Documents.Where(d => d.UserDocuments.Any(u => u.UserId == userId));
 
-        public DocumentDTO GetById(long id) => _mapper.Map<DocumentDTO>(_context.Documents.Find(id));
+        public DocumentDTO GetById(long id) => _mapper.Map<DocumentDTO>(_context.Documents.Include(d => d.MetaData).FirstOrDefault(d => d.Id == id));
 
         public List<UserDTO> GetDocumentUsers(long documentId) =>
             _mapper.Map<List<UserDTO>>(_context.UserDocuments.Where(u => u.DocumentId == documentId).Select(u => u.User).ToList());
@@ -88,7 +90,7 @@ namespace Archiving.Core.Services.Document
 
         public DocumentDTO DeleteDocument(long documentId)
         {
-            var document = _context.Documents.Find(documentId);
+            var document = _context.Documents.IgnoreQueryFilters().First(d => d.Id == documentId);
             File.Delete(_context.FullDocumentPath(document));
             _context.Documents.Remove(document);
             _context.AddTransaction(_httpHelper.CurrentUser.Id, document, TransactionActions.Delete);

@@ -18,12 +18,16 @@ namespace Archiving.Core.Services.Search
                 var property = Expression.Property(parameter, setting.PropertyName);
                 var type = Nullable.GetUnderlyingType(property.Type) ?? property.Type;
                 var value = Expression.Constant(TypeDescriptor.GetConverter(type).ConvertFromInvariantString(setting.Value), property.Type);
+                // Text is ordered by string.Compare, which the database answers with its ordinal comparison.
+                Expression left = property, right = value;
+                if (type == typeof(string))
+                    (left, right) = (Expression.Call(typeof(string).GetMethod(nameof(string.Compare), new[] { typeof(string), typeof(string) }), property, value), Expression.Constant(0));
                 Expression condition = setting.Operation?.ToLowerInvariant() switch
                 {
                     "equals" => Expression.Equal(property, value),
                     "contains" => Expression.Call(property, typeof(string).GetMethod(nameof(string.Contains), new[] { typeof(string) }), value),
-                    "greater" => Expression.GreaterThan(property, value),
-                    "less" => Expression.LessThan(property, value),
+                    "greater" => Expression.GreaterThan(left, right),
+                    "less" => Expression.LessThan(left, right),
                     _ => throw new ArgumentException($"Unknown search operation '{setting.Operation}'")
                 };
                 body = Expression.AndAlso(body, condition);
