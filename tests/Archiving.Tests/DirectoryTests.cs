@@ -52,7 +52,8 @@ namespace Archiving.Tests
             var clash = (await admin.Send("api/Directory/MoveDirectory", new { directoryId = moving, destinationDirectoryId = target })).Data();
             Assert.True(clash.GetProperty("alreadyExists").GetBoolean());
             Assert.Equal(standing, clash.Id());
-            Assert.True(Directory.Exists(factory.OnDisk("Source", "Item")));
+            await admin.Send("api/Directory/ConfirmOverideCopyDirectory", new { directoryId = moving, destinationDirectoryId = source });
+            Assert.True(Directory.Exists(factory.OnDisk("Source", "Item", "Leaf")));
 
             var copy = new { directoryId = moving, destinationDirectoryId = target, newName = "Copied" };
             Assert.True((await admin.Send("api/Directory/CopyDirectory", copy)).Data().GetProperty("alreadyExists").GetBoolean());

@@ -57,6 +57,13 @@ namespace Archiving.Core.Data
 
         public string FullDocumentPath(DocumentInfo document) => Path.Combine(FullDirectoryPath(document.DirectoryId), document.Name);
 
+        // A name is one entry of its folder: the segments of a path before it are dropped, and "." or ".." is refused.
+        public static string EntryName(string name)
+        {
+            var entry = Path.GetFileName(name);
+            return entry == "." || entry == ".." ? throw new ArgumentException($"'{name}' names no entry of a folder.") : entry;
+        }
+
         // Sets the names that the user is granted on the directory; with none, the user no longer holds it.
         public UserDirectory GrantDirectory(long userId, long directoryId, string premissions)
         {

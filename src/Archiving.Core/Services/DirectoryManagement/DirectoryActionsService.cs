@@ -32,16 +32,16 @@ namespace Archiving.Core.Services.DirectoryManagement
 
         public DirectoryDTO ConfirmOverideCopyDirectory(MoveDirectoryDTO dto) => Transfer(dto, true, null, true);
 
-        // Where the destination already holds the name, nothing changes unless overwrite: the answer is that directory, marked.
+        // Where the destination already holds the name, nothing changes unless overwrite replaces another directory than the source or one that holds it: the answer is that directory, marked.
         private DirectoryDTO Transfer(MoveDirectoryDTO dto, bool copy, string newName, bool overwrite)
         {
             var directory = _context.Directories.Find(dto.DirectoryId);
-            var name = newName ?? directory.Name;
+            var name = ArchivingContext.EntryName(newName ?? directory.Name);
             var existing = _context.Directories.FirstOrDefault(d => d.CompanyId == directory.CompanyId
                 && d.ParentDirectoryId == dto.DestinationDirectoryId && d.Name == name && (copy || d.Id != directory.Id));
             if (existing != null)
             {
-                if (!overwrite)
+                if (!overwrite || (_context.FullDirectoryPath(directory.Id) + Path.DirectorySeparatorChar).StartsWith(_context.FullDirectoryPath(existing.Id) + Path.DirectorySeparatorChar))
                 {
                     var clash = _mapper.Map<DirectoryDTO>(existing);
                     clash.AlreadyExists = true;
@@ -61,11 +61,11 @@ namespace Archiving.Core.Services.DirectoryManagement
             return _mapper.Map<DirectoryDTO>(directory);
         }
 
-        // Copies the directory, its documents and files, and its whole subtree.
-        private ArchiveDirectory CopyTree(ArchiveDirectory source, long? parentId, string name)
+        // Copies the directory, its documents and files, and its whole subtree as it stood before the copy, which may lie inside it.
+        private ArchiveDirectory CopyTree(ArchiveDirectory source, long? parentId, string name, long? topCopyId = null)
         {
             var userId = _httpHelper.CurrentUser.Id;
-            var children = _context.Directories.Where(d => d.ParentDirectoryId == source.Id).ToList();
+            var children = _context.Directories.Where(d => d.ParentDirectoryId == source.Id && d.Id != topCopyId).ToList();
             var documents = _context.Documents.Where(d => d.DirectoryId == source.Id).ToList();
             var copy = new ArchiveDirectory { Name = name, CompanyId = source.CompanyId, ParentDirectoryId = parentId };
             _context.Directories.Add(copy);
@@ -73,7 +73,7 @@ namespace Archiving.Core.Services.DirectoryManagement
             _context.GrantDirectory(userId, copy.Id, DirectoryService.AllPremissions);
             Directory.CreateDirectory(_context.FullDirectoryPath(copy.Id));
             documents.ForEach(document => DocumentActionsService.Copy(_context, document, copy.Id, document.Name, userId));
-            children.ForEach(child => CopyTree(child, copy.Id, child.Name));
+            children.ForEach(child => CopyTree(child, copy.Id, child.Name, topCopyId ?? copy.Id));
             return copy;
         }
     }

@@ -27,7 +27,7 @@ namespace Archiving.Core.Services.DirectoryManagement
         public DirectoryDTO CreateDirectory(CreateDirectoryDTO dto)
         {
             var user = _httpHelper.CurrentUser;
-            var directory = new ArchiveDirectory { Name = dto.Name, ParentDirectoryId = dto.ParentDirectoryId, CompanyId = user.CompanyId };
+            var directory = new ArchiveDirectory { Name = ArchivingContext.EntryName(dto.Name), ParentDirectoryId = dto.ParentDirectoryId, CompanyId = user.CompanyId };
             _context.Directories.Add(directory);
             _context.SaveChanges();
             _context.GrantDirectory(user.Id, directory.Id, AllPremissions);
@@ -41,7 +41,7 @@ namespace Archiving.Core.Services.DirectoryManagement
         {
             var directory = _context.Directories.Find(dto.Id);
             var oldPath = _context.FullDirectoryPath(directory.Id);
-            directory.Name = dto.Name;
+            directory.Name = ArchivingContext.EntryName(dto.Name);
             var newPath = _context.FullDirectoryPath(directory.Id);
             if (oldPath != newPath)
                 Directory.Move(oldPath, newPath);

@@ -38,15 +38,15 @@ namespace Archiving.Core.Services.Document
 
         public DocumentDTO ConfirmOverrideCopyDocument(MoveDocumentDTO dto) => Transfer(dto, true, null, true);
 
-        // Where the destination already holds the name, nothing changes unless overwrite: the answer is that document, marked.
+        // Where the destination already holds the name, nothing changes unless overwrite replaces another document than the source: the answer is that document, marked.
         private DocumentDTO Transfer(MoveDocumentDTO dto, bool copy, string newName, bool overwrite)
         {
             var document = _context.Documents.Find(dto.DocumentId);
-            var name = newName ?? document.Name;
+            var name = ArchivingContext.EntryName(newName ?? document.Name);
             var existing = _context.Documents.FirstOrDefault(d => d.DirectoryId == dto.DestinationDirectoryId && d.Name == name && (copy || d.Id != document.Id));
             if (existing != null)
             {
-                if (!overwrite)
+                if (!overwrite || existing.Id == document.Id)
                 {
                     var clash = _mapper.Map<DocumentDTO>(existing);
                     clash.AlreadyExists = true;

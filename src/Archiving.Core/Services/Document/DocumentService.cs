@@ -62,7 +62,7 @@ namespace Archiving.Core.Services.Document
         {
             var document = _context.Documents.Include(d => d.MetaData).First(d => d.Id == documentDTO.Id);
             var oldPath = _context.FullDocumentPath(document);
-            document.Name = documentDTO.Name;
+            document.Name = ArchivingContext.EntryName(documentDTO.Name);
             document.Extension = Path.GetExtension(document.Name);
             document.SchemaId = documentDTO.SchemaId;
             if (documentDTO.MetaData != null)
