@@ -56,6 +56,7 @@ namespace Archiving.Presentation.APIs.Controllers.Document
 
         [HttpGet]
         [Route("downloadById")]
+        [AuthorizeFilter("Download")]
         public async Task<IActionResult> Download(long fileId)
         {
 
@@ -66,6 +67,7 @@ namespace Archiving.Presentation.APIs.Controllers.Document
 
         [HttpPost]
         [Route("downloadMultiFiles")]
+        [AuthorizeFilter("Download")]
         public async Task<IActionResult> DownloadMultiFiles(long[] filesId)
         {
 

@@ -10,6 +10,7 @@ using Microsoft.AspNetCore.Mvc;
 using AutoMapper;
 using Archiving.Core.DataModels.ViewModels.Account;
 using Archiving.Core.DataModels.DTOs.Document;
+using Archiving.Presentation.APIs.Filters;
 
 namespace Archiving.Presentation.APIs.Controllers.Account
 {
@@ -34,6 +35,7 @@ namespace Archiving.Presentation.APIs.Controllers.Account
 
         [HttpPost]
         [Route("CreateUserSchema")]
+        [AuthorizeFilter("Add")]
         public ActionResult<BaseResponse<UserSchemaVM>> CreateUserSchema(UserSchemaModel userSchema)
         {
             if (ModelState.IsValid)
@@ -58,6 +60,7 @@ namespace Archiving.Presentation.APIs.Controllers.Account
 
         [HttpPost]
         [Route("UpdateUserSchema")]
+        [AuthorizeFilter("Edit")]
         public ActionResult<BaseResponse<UserSchemaVM>> UpdateUserSchema(UserSchemaModel userSchema)
         {
             if (ModelState.IsValid)
@@ -112,6 +115,7 @@ namespace Archiving.Presentation.APIs.Controllers.Account
 
         [HttpPost]
         [Route("UpdateSchemaPermissions")]
+        [AuthorizeFilter("Edit")]
         public ActionResult<BaseResponse<string>> UpdateSchemaPermissions(long userId, [FromBody] List<UserSchemaModel> SchemaList)
         {
             try

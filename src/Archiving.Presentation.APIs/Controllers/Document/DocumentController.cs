@@ -51,8 +51,9 @@ namespace Archiving.Presentation.APIs.Controllers.Document
                var res = await _documentService.UpdateDocument(document);
                 documentVM = _mapper.Map<DocumentVM>(res);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                return new BaseResponse<DocumentVM>(System.Net.HttpStatusCode.BadRequest, ex.Message);
             }
             return new BaseResponse<DocumentVM>(documentVM);
         }

@@ -65,6 +65,7 @@ namespace Archiving.Presentation.APIs.Controllers.Document
 
         [HttpPost]
         [Route("UpdateSchema")]
+        [AuthorizeFilter("Edit")]
         public BaseResponse<SchemaVM> UpdateSchema(SchemaVM schemaVM)
         {
             var schemaDTO = _mapper.Map<SchemaDTO>(schemaVM);

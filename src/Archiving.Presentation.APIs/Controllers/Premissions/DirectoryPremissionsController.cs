@@ -4,6 +4,7 @@ using Archiving.Core.DataModels.SharedModels;
 using Archiving.Core.DataModels.ViewModels.DirectoryManagement;
 using Archiving.Core.DataModels.ViewModels.Premissions;
 using Archiving.Core.Services.Premissions;
+using Archiving.Presentation.APIs.Filters;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace Archiving.Presentation.APIs.Controllers.Premissions
 
         [HttpPost]
         [Route("UpdateGroup")]
+        [AuthorizeFilter("Edit")]
         public ActionResult<BaseResponse<List<UserDirectoryVM>>> UpdatePremissionsForGroup(DirectoryGroupPremissionsVM groupPremissionVM)
         {
             DirectoryGroupPremissionsDTO groupPremissionDTO = _mapper.Map<DirectoryGroupPremissionsDTO>(groupPremissionVM);
@@ -37,6 +39,7 @@ namespace Archiving.Presentation.APIs.Controllers.Premissions
 
         [HttpPost]
         [Route("UpdateUser")]
+        [AuthorizeFilter("Edit")]
         public ActionResult<BaseResponse<bool>> UpdatePremissionsForUser([FromBody] List<UserDirectoryVM> changedUserDirectoriesVM)
         {
             List<UserDirectoryDTO> userDirectoryPremissionDTO = _mapper.Map<List<UserDirectoryDTO>>(changedUserDirectoriesVM);
@@ -58,6 +61,7 @@ namespace Archiving.Presentation.APIs.Controllers.Premissions
 
         [HttpPost]
         [Route("CopyPermissionsToChildren")]
+        [AuthorizeFilter("Edit")]
         public ActionResult<BaseResponse<bool>> CopyPermissionsToChildren(long directoryId, long selectedUserId)
         {
             bool result = _directoryPremissionsService.CopyPermissionsToChildren(directoryId, selectedUserId);
