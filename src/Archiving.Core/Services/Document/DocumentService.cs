@@ -34,7 +34,7 @@ namespace Archiving.Core.Services.Document
             var documents = new List<DocumentInfo>();
             foreach (var file in files)
             {
-                var name = Path.GetFileName(file.FileName);
+                var name = ArchivingContext.EntryName(file.FileName);
                 _context.Documents.RemoveRange(_context.Documents.Where(d => d.DirectoryId == directoryId && d.Name == name));
                 using (var stream = File.Create(Path.Combine(folder, name)))
                     await file.CopyToAsync(stream);
