@@ -28,7 +28,7 @@ namespace Archiving.Presentation.APIs.Controllers.DashBoard
 
         [HttpGet]
         [Route("getCompanyRecentTransactions")]
-        public List<TransactionVM> getUserRecentTransactions()
+        public List<TransactionVM> getCompanyRecentTransactions()
         {
             var transactions = _adminDashBoardService.getCompanyRecentTransactions();
             var mappedT = _mapper.Map<List<TransactionVM>>(transactions);
