@@ -23,7 +23,7 @@ namespace Archiving.Core.Services.Account
         public List<UserDTO> GetGroupUsers(long groupId) =>
             _mapper.Map<List<UserDTO>>(_context.Users.Where(u => u.GroupId == groupId).ToList());
 
-        public List<GroupDTO> GetCampanyGroups(long companyId) =>
+        public List<GroupDTO> GetCompanyGroups(long companyId) =>
             _mapper.Map<List<GroupDTO>>(_context.Groups.Where(g => g.CompanyId == companyId).ToList());
 
         public GroupDTO UpdateGroup(GroupDTO groupDTO) => Update(groupDTO);

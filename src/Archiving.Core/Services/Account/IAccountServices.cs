@@ -44,7 +44,7 @@ namespace Archiving.Core.Services.Account
         GroupDTO CreateGroup(GroupDTO groupDTO);
         GroupDTO GetGroup(long id);
         List<UserDTO> GetGroupUsers(long groupId);
-        List<GroupDTO> GetCampanyGroups(long companyId);
+        List<GroupDTO> GetCompanyGroups(long companyId);
         GroupDTO UpdateGroup(GroupDTO groupDTO);
         BaseResponse<string> DeleteGroup(long id);
     }

@@ -106,7 +106,7 @@ namespace Archiving.Presentation.APIs.Controllers.Account
         {
             try
             {
-                var groupDTO = _groupService.GetCampanyGroups(companyId);
+                var groupDTO = _groupService.GetCompanyGroups(companyId);
                 var groupVM = _mapper.Map<List<GroupVM>>(groupDTO);
 
                 return Ok(new BaseResponse<List<GroupVM>>(groupVM));
