@@ -60,12 +60,12 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> MoveDirectory(MoveDirectoryVM moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.MoveDirectory(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.MoveDirectory(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            renamedDirectoryVM.ChildDirectories = null;
-            renamedDirectoryVM.ParentDirectory = null;
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            resultDirectoryVM.ChildDirectories = null;
+            resultDirectoryVM.ParentDirectory = null;
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 
@@ -74,12 +74,12 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> CopyDirectory(MoveDirectoryVM moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.CopyDirectory(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.CopyDirectory(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            renamedDirectoryVM.ChildDirectories = null;
-            renamedDirectoryVM.ParentDirectory = null;
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            resultDirectoryVM.ChildDirectories = null;
+            resultDirectoryVM.ParentDirectory = null;
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 
@@ -88,12 +88,12 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> ConfirmMoveDirectoryByNewName(MoveDirectoryVM moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.ConfirmMoveDirectoryByNewName(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.ConfirmMoveDirectoryByNewName(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            renamedDirectoryVM.ChildDirectories = null;
-            renamedDirectoryVM.ParentDirectory = null;
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            resultDirectoryVM.ChildDirectories = null;
+            resultDirectoryVM.ParentDirectory = null;
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 
@@ -102,12 +102,12 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> ConfirmOverideMoveDirectory(MoveDirectoryDTO moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.ConfirmOverideMoveDirectory(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.ConfirmOverideMoveDirectory(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            renamedDirectoryVM.ChildDirectories = null;
-            renamedDirectoryVM.ParentDirectory = null;
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            resultDirectoryVM.ChildDirectories = null;
+            resultDirectoryVM.ParentDirectory = null;
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 
@@ -177,8 +177,8 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<List<TreeNodesVM>>> GetUserDirectoriesTree()
         {
             List<TreeNodesDTO> TreeNodesDTOs = _directoryService.GetUserDirectoriesTree();
-            List<TreeNodesVM> TreeNodesDTO = _mapper.Map<List<TreeNodesVM>>(TreeNodesDTOs);
-            BaseResponse<List<TreeNodesVM>> response = new BaseResponse<List<TreeNodesVM>>(TreeNodesDTO);
+            List<TreeNodesVM> TreeNodesVMs = _mapper.Map<List<TreeNodesVM>>(TreeNodesDTOs);
+            BaseResponse<List<TreeNodesVM>> response = new BaseResponse<List<TreeNodesVM>>(TreeNodesVMs);
             return Ok(response);
         }
 
@@ -200,10 +200,10 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> ConfirmCopyDirectoryByNewName(MoveDirectoryVM moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.ConfirmCopyDirectoryByNewName(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.ConfirmCopyDirectoryByNewName(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 
@@ -212,12 +212,12 @@ namespace Archiving.Presentation.APIs.Controllers.DirectoryManagement
         public ActionResult<BaseResponse<DirectoryVM>> ConfirmOverideCopyDirectory(MoveDirectoryVM moveDirectoryVM)
         {
             MoveDirectoryDTO moveDirectoryDTO = _mapper.Map<MoveDirectoryDTO>(moveDirectoryVM);
-            DirectoryDTO MoveDirectoryDTO = _directoryActionsService.ConfirmOverideCopyDirectory(moveDirectoryDTO);
+            DirectoryDTO resultDirectoryDTO = _directoryActionsService.ConfirmOverideCopyDirectory(moveDirectoryDTO);
 
-            var renamedDirectoryVM = _mapper.Map<DirectoryVM>(MoveDirectoryDTO);
-            renamedDirectoryVM.ChildDirectories = null;
-            renamedDirectoryVM.ParentDirectory = null;
-            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(renamedDirectoryVM);
+            var resultDirectoryVM = _mapper.Map<DirectoryVM>(resultDirectoryDTO);
+            resultDirectoryVM.ChildDirectories = null;
+            resultDirectoryVM.ParentDirectory = null;
+            BaseResponse<DirectoryVM> response = new BaseResponse<DirectoryVM>(resultDirectoryVM);
             return Ok(response);
         }
 

@@ -164,18 +164,18 @@ namespace Archiving.Presentation.APIs.Controllers.Document
         [Route("GetDocumentByName")]
         public ActionResult<BaseResponse<List<DocumentVM>>> GetDocumentByName(string documentName, long userId)
         {
-            var documentUsersDto = _documentService.GetDocumentByName(documentName, userId);
-            var users = _mapper.Map<List<DocumentVM>>(documentUsersDto);
-            var documentUsers = new BaseResponse<List<DocumentVM>>(users);
-            return Ok(documentUsers);
+            var documentsDto = _documentService.GetDocumentByName(documentName, userId);
+            var documents = _mapper.Map<List<DocumentVM>>(documentsDto);
+            var res = new BaseResponse<List<DocumentVM>>(documents);
+            return Ok(res);
         }
         [HttpGet]
         [Route("GetById")]
         public ActionResult<DocumentVM> GetById(long key)
         {
-            var directoryDto = _documentService.GetById(key);
-            var directory = _mapper.Map<DocumentVM>(directoryDto);
-            var baseResponse = new BaseResponse<DocumentVM>(directory);
+            var documentDto = _documentService.GetById(key);
+            var document = _mapper.Map<DocumentVM>(documentDto);
+            var baseResponse = new BaseResponse<DocumentVM>(document);
             return Ok(baseResponse);
         }
         [HttpGet]
@@ -221,8 +221,8 @@ namespace Archiving.Presentation.APIs.Controllers.Document
             var copyDoc = _mapper.Map<MoveDocumentDTO>(moveDocumentVM);
             var docDto = _documentActionsService.ConfirmCopyDocumentByNewName(copyDoc);
             var document = _mapper.Map<DocumentVM>(docDto);
-            var directoryResponse = new BaseResponse<DocumentVM>(document);
-            return Ok(directoryResponse);
+            var res = new BaseResponse<DocumentVM>(document);
+            return Ok(res);
         }
         [HttpPost]
         [Route("ConfirmOverrideCopyDocument")]
@@ -240,9 +240,9 @@ namespace Archiving.Presentation.APIs.Controllers.Document
         public ActionResult<BaseResponse<DocumentVM>> DeleteDocument(long documentId)
         {
             var doc = _documentService.DeleteDocument(documentId);
-            var articleVM = _mapper.Map<DocumentVM>(doc);
-            var articleResponse = new BaseResponse<DocumentVM>(articleVM);
-            return Ok(articleResponse);
+            var documentVM = _mapper.Map<DocumentVM>(doc);
+            var res = new BaseResponse<DocumentVM>(documentVM);
+            return Ok(res);
         }
     }
 }
