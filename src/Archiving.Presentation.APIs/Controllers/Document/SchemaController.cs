@@ -69,8 +69,8 @@ namespace Archiving.Presentation.APIs.Controllers.Document
         public BaseResponse<SchemaVM> UpdateSchema(SchemaVM schemaVM)
         {
             var schemaDTO = _mapper.Map<SchemaDTO>(schemaVM);
-            var result_schemaDTO = _schemaService.Update(schemaDTO);
-            schemaVM = _mapper.Map<SchemaVM>(result_schemaDTO);
+            schemaDTO = _schemaService.Update(schemaDTO);
+            schemaVM = _mapper.Map<SchemaVM>(schemaDTO);
 
             var result = new BaseResponse<SchemaVM>(schemaVM);
             return result;

@@ -71,7 +71,7 @@ namespace Archiving.Presentation.APIs.Controllers.SchemaCategory
         {
             try
             {
-                SchemaCategoryDTO schemaCategories = _SchemaCategoryService.Delete(id);
+                _SchemaCategoryService.Delete(id);
                 return Ok(new BaseResponse<string>("Deleted Successfully"));
             }
             catch (Exception ex)
